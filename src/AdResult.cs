@@ -1,0 +1,10 @@
+public enum AdResult
+{
+    Loaded,
+    Opening,
+    Start,
+    Reward,
+    Closed,
+    LeaveApp,
+    Failed
+}
